@@ -1,0 +1,12 @@
+using System;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.Scripting;
+using UnityEngine.UI;
+
+[Serializable]
+public enum DestinationPointType : int
+{
+	ObjectiveTypeDirtLoad = 0,
+	ObjectiveTypeDirtUnload = 1
+}
