@@ -24,6 +24,7 @@ public static class Scene
 	public static TruckGamePlay game;
 	public static Destination destination;
 	public static GameObject water, terrain;
+	public static TargetTimer[] timers;
 	public static bool ended;
 
 	// What the main menu sets before it loads the gameplay scene.
@@ -50,10 +51,13 @@ public static class Scene
 		game.gameCompleteStars = Make("Stars", game.GameCompleteController);
 		for (int i = 0; i < 3; i++)
 			Make("Star" + i, game.gameCompleteStars);
-		game.ObjectTarget = Make("ObjectTarget");
-		game.CheckPointTarget = Make("CheckPointTarget");
-		Make("ObjectTimer", game.ObjectTarget);
-		Make("CheckPointTimer", game.CheckPointTarget);
+		timers = new[] { game.ObjectTarget = Make("ObjectTarget"), game.CheckPointTarget = Make("CheckPointTarget") }
+			.Select(target => Make("Timer", target).AddComponent<TargetTimer>()).ToArray();
+		foreach (TargetTimer timer in timers)
+		{
+			timer.tGamePlay = game;
+			timer.TimerText = timer.gameObject.AddComponent<Text>();
+		}
 		game.GameSounds = Make("Sounds").AddComponent<SoundController>();
 		game.GameSounds.ButtonAudioSource = Make("ButtonSound", game.GameSounds.gameObject).AddComponent<AudioSource>();
 		game.GameSounds.photoAudioSource = Make("PhotoSound", game.GameSounds.gameObject).AddComponent<AudioSource>();
@@ -91,6 +95,13 @@ public static class Scene
 			}
 			Make("Passenger0", rickshaw);
 			Make("Passenger1", rickshaw);
+			RickShawController controller = rickshaw.AddComponent<RickShawController>();
+			controller.DriveWheels = new WheelCollider[2];
+			for (int w = 0; w < 2; w++)
+			{
+				controller.DriveWheels[w] = Make("WheelCollider" + w, rickshaw).AddComponent<WheelCollider>();
+				Make("Wheel" + w, rickshaw).AddComponent<WheelColliderSync>().TyreWheelColliderGameObject = controller.DriveWheels[w].gameObject;
+			}
 		}
 
 		destination = Make("Destination").AddComponent<Destination>();
@@ -100,6 +111,7 @@ public static class Scene
 		destination.parkingStop = Make("ParkingStop");
 		destination.DestinationCamera = Make("DestinationCamera");
 		destination.MainCamera = game.cameraSelection = Make("MainCamera");
+		game.cameraSelection.AddComponent<SmoothFollow>();
 		destination.HelpMenu = Make("HelpMenu");
 		destination.HelpMenu.AddComponent<Animation>();
 		water = Make("Water");
@@ -157,9 +169,12 @@ public static class Scene
 
 	public static string Status ( )
 	{
+		WheelCollider wheel = game.SelectedRickShaw.GetComponent<RickShawController>().DriveWheels[0];
 		int stars = Enumerable.Range(0, 3).Count(i => game.gameCompleteStars.transform.GetChild(i).gameObject.activeInHierarchy);
 		return "objective \"" + game.ObjectiveText.text + "\" | cargo " + game.TargetText.text + " | coins " + game.EarnedCoinText.text
 			+ " | on: " + string.Join(" ", Panels.Where(p => Panel(p).activeSelf)) + (destination.parkingStop.activeSelf ? " parking" : "")
-			+ " | stars " + stars + " | timeScale " + Time.timeScale.ToString(CultureInfo.InvariantCulture);
+			+ " | stars " + stars + " | timeScale " + Time.timeScale.ToString(CultureInfo.InvariantCulture)
+			+ " | wheels torque " + wheel.motorTorque + " rpm " + wheel.rpm + " | camera " + game.cameraSelection.transform.position
+			+ " | timer " + string.Concat(timers.Where(t => t.gameObject.activeInHierarchy).Select(t => t.TimerText.text));
 	}
 }

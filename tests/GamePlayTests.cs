@@ -178,4 +178,50 @@ public class GamePlayTests
 		Assert.Contains("Ad: game fail screen", output);
 		Assert.True(Time.timeScale < 0.001f);
 	}
+
+	[Fact]
+	public void RaceDrivesTheWheelsForwardOrInReverseAfterTheGearToggleAndReleaseStopsThem ( )
+	{
+		Scene.Start(0, 1, false);
+		WheelCollider wheel = Scene.game.SelectedRickShaw.GetComponent<RickShawController>().DriveWheels[0];
+		Transform mesh = GameObject.Find("Wheel0").transform;
+		Quaternion before = mesh.rotation;
+		Run("RacePressed", "wait 0.1");
+		Assert.True(wheel.motorTorque > 0);
+		Assert.NotEqual(before, mesh.rotation);
+		Run("TgleGear");
+		Assert.True(wheel.motorTorque < 0);
+		Run("RaceUnPressed");
+		Assert.Equal(0f, wheel.motorTorque);
+		Run("RacePressed");
+		Assert.True(wheel.motorTorque < 0);
+	}
+
+	[Fact]
+	public void CameraFollowsBehindTheRickShawAtItsHeightAndLooksAtIt ( )
+	{
+		Scene.Start(2, 0, false);
+		Run("wait 5");
+		SmoothFollow follow = Scene.game.cameraSelection.GetComponent<SmoothFollow>();
+		Transform camera = follow.transform, rickshaw = Scene.game.SelectedRickShaw.transform;
+		Vector3 behind = rickshaw.position - rickshaw.rotation * Vector3.forward * follow.distance + Vector3.up * follow.height;
+		Vector3 toRickShaw = rickshaw.position - camera.position;
+		Assert.True(Length(behind - camera.position) < 0.01f);
+		Assert.True(Length(camera.rotation * Vector3.forward * Length(toRickShaw) - toRickShaw) < 0.01f);
+	}
+
+	private static float Length ( Vector3 v ) => MathF.Sqrt(v.x * v.x + v.y * v.y + v.z * v.z);
+
+	[Fact]
+	public void ObjectCollectionTimeCountsDownAndRunsOutIntoTimesUpOnce ( )
+	{
+		Scene.Start(1, 0, false);
+		Run("wait 12.5");
+		Assert.Equal("24", Scene.timers[0].TimerText.text);
+		Run("wait 24");
+		Assert.False(On("TimesUpController"));
+		string output = Run("wait 1");
+		Assert.True(On("TimesUpController"));
+		Assert.Single(output.Split('\n'), line => line.StartsWith("Ad: game fail screen"));
+	}
 }

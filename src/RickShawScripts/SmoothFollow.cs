@@ -18,6 +18,11 @@ public class SmoothFollow : MonoBehaviour
 
 	public float rotationDamping = 3f;
 
+	public virtual void SelectedCamera ( Transform selected ) 
+	{
+		target = selected;
+	}
+
 	public virtual void LateUpdate ( ) 
 	{
 		if (!target)
