@@ -129,6 +129,8 @@ public static class Scene
 		return made;
 	}
 
+	public static int StarsShown => Enumerable.Range(0, 3).Count(i => game.gameCompleteStars.transform.GetChild(i).gameObject.activeInHierarchy);
+
 	public static GameObject Panel ( string name ) => (GameObject)typeof(TruckGamePlay).GetField(name).GetValue(game);
 
 	// The first cargo item still on the rickshaw.
@@ -152,8 +154,8 @@ public static class Scene
 			destination.gameObject.SendMessage(command == "park" ? "OnTriggerEnter" : "OnTriggerExit", player);
 		else if (command == "water")
 			water.SendMessage("OnTriggerEnter", player);
-		else if (command == "drop" && NextCargo())
-			NextCargo().gameObject.SendMessage("OnCollisionEnter", new Collision { gameObject = terrain });
+		else if (command == "drop" && NextCargo() is AssetCollistionHandler item && item)
+			item.gameObject.SendMessage("OnCollisionEnter", new Collision { gameObject = terrain });
 		else
 			return command == "drop" ? "no cargo on the rickshaw" : "unknown command: " + command;
 
@@ -170,10 +172,9 @@ public static class Scene
 	public static string Status ( )
 	{
 		WheelCollider wheel = game.SelectedRickShaw.GetComponent<RickShawController>().DriveWheels[0];
-		int stars = Enumerable.Range(0, 3).Count(i => game.gameCompleteStars.transform.GetChild(i).gameObject.activeInHierarchy);
 		return "objective \"" + game.ObjectiveText.text + "\" | cargo " + game.TargetText.text + " | coins " + game.EarnedCoinText.text
 			+ " | on: " + string.Join(" ", Panels.Where(p => Panel(p).activeSelf)) + (destination.parkingStop.activeSelf ? " parking" : "")
-			+ " | stars " + stars + " | timeScale " + Time.timeScale.ToString(CultureInfo.InvariantCulture)
+			+ " | stars " + StarsShown + " | timeScale " + Time.timeScale.ToString(CultureInfo.InvariantCulture)
 			+ " | wheels torque " + wheel.motorTorque + " rpm " + wheel.rpm + " | camera " + game.cameraSelection.transform.position
 			+ " | timer " + string.Concat(timers.Where(t => t.gameObject.activeInHierarchy).Select(t => t.TimerText.text));
 	}

@@ -28,8 +28,6 @@ public class GamePlayTests
 
 	private static bool On ( string panel ) => Scene.Panel(panel).activeSelf;
 
-	private static int StarsShown => Enumerable.Range(0, 3).Count(i => Scene.game.gameCompleteStars.transform.GetChild(i).gameObject.activeInHierarchy);
-
 	[Fact]
 	public void LevelStartKeepsTheChosenLevelAndRickShawAndShowsTheHelpAfterTenSeconds ( )
 	{
@@ -86,7 +84,7 @@ public class GamePlayTests
 		Assert.False(On("GameCompleteController"));
 		output = Run("wait 3");
 		Assert.True(On("GameCompleteController"));
-		Assert.Equal(3, StarsShown);
+		Assert.Equal(3, Scene.StarsShown);
 		Assert.Contains("Ad: game complete screen", output);
 	}
 
@@ -100,7 +98,7 @@ public class GamePlayTests
 		{
 			Scene.Start(5, bus, false);
 			Run(Enumerable.Repeat("drop", drops).Append("park").Append("wait 7").ToArray());
-			Assert.Equal(stars, StarsShown);
+			Assert.Equal(stars, Scene.StarsShown);
 			Assert.Equal(earned.ToString(), Scene.game.EarnedCoinText.text);
 			Assert.Equal(coins += earned, PlayerPrefs.GetInt("BusTotalCoins"));
 			Assert.Equal(3, PlayerPrefs.GetInt("Star5"));
