@@ -308,10 +308,10 @@ public class TruckGamePlay : MonoBehaviour
 
 	public virtual void DisSelectingVehicle ( ) 
 	{
-		InvokeRepeating("Stoppingehicle", 0.1f, 0.1f);
+		InvokeRepeating("StoppingVehicle", 0.1f, 0.1f);
 	}
 
-	public virtual void Stoppingehicle ( ) 
+	public virtual void StoppingVehicle ( ) 
 	{
 	}
 
@@ -393,11 +393,11 @@ public class TruckGamePlay : MonoBehaviour
 	{
 		Invoke("FinalGameComplete", 0.5f);
 		/// HERE TO MANAGE STAR SYSTEM ;;
-		MangingStars();
+		ManagingStars();
 
 	}
 
-	public virtual void MangingStars ( ) 
+	public virtual void ManagingStars ( ) 
 	{
 		/// HERE TO MANAGE STAR SYSTEM ;;
 
