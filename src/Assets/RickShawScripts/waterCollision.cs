@@ -9,9 +9,9 @@ public class waterCollision : MonoBehaviour
 {
 	public TruckGamePlay tGamePlay;
 
-	public virtual void OnTriggerEnter ( Collider collision ) 
+	public virtual void OnTriggerEnter ( Collider other ) 
 	{
-		if (collision.gameObject.CompareTag("wheel") || collision.gameObject.CompareTag("Player") || collision.gameObject.CompareTag("playerCollider") || collision.gameObject.CompareTag("MapPlayer"))
+		if (other.gameObject.CompareTag("wheel") || other.gameObject.CompareTag("Player") || other.gameObject.CompareTag("playerCollider") || other.gameObject.CompareTag("MapPlayer"))
 			Invoke("WaterGameOver", 1f);
 	}
 
