@@ -50,7 +50,6 @@ namespace UnityEngine
 		public void SetActive ( bool value ) => activeSelf = value;
 		public bool CompareTag ( string value ) => tag == value;
 		public T GetComponent<T> ( ) where T : Component => components.OfType<T>().FirstOrDefault();
-		public Component GetComponent ( Type type ) => components.FirstOrDefault(type.IsInstanceOfType);
 		public static GameObject Find ( string name ) => Engine.objects.FirstOrDefault(o => o.activeInHierarchy && o.name == name);
 
 		public T AddComponent<T> ( ) where T : Component, new()

@@ -4,7 +4,7 @@ using UnityEngine.Events;
 using UnityEngine.Scripting;
 using UnityEngine.UI;
 
-[UnityEngine.AddComponentMenu("Camera-Control/Smooth Follow")]
+[AddComponentMenu("Camera-Control/Smooth Follow")]
 [Serializable]
 public class SmoothFollow : MonoBehaviour
 {

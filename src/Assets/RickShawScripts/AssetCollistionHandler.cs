@@ -25,7 +25,7 @@ public class AssetCollistionHandler : MonoBehaviour
 				Flag = true;
 				Debug.Log(" destroy drum " + gameObject.name);
 
-				Destroy(gameObject.GetComponent(typeof(AssetCollistionHandler)) as AssetCollistionHandler);
+				Destroy(gameObject.GetComponent<AssetCollistionHandler>());
 			}
 		}
 	}

@@ -402,9 +402,7 @@ public class TruckGamePlay : MonoBehaviour
 		/// HERE TO MANAGE STAR SYSTEM ;;
 
 		string key = "Star" + LevelNo;
-		float keya = currenttarget;
-		float keyb = maxtarget;
-		float percent = (keya / keyb) * 100;
+		float percent = (float)currenttarget / maxtarget * 100;
 		Debug.Log("percent" + percent);
 		int takenStar = PlayerPrefs.GetInt(key);
 		if (!isCargoAuto)
@@ -451,10 +449,9 @@ public class TruckGamePlay : MonoBehaviour
 	{
 		GameObject.Find("AdInitializer").SendMessage("ShowGameCompleteScreenAddNonStatic");
 		lockFrom = PlayerPrefs.GetInt("lockFrom");
-		int  LevelNoy = LevelNo;
-		Debug.Log("LevelNo " + LevelNoy);
+		Debug.Log("LevelNo " + LevelNo);
 
-		if (lockFrom <= LevelNoy && LevelNoy < 9)
+		if (lockFrom <= LevelNo && LevelNo < 9)
 		  {
 				lockFrom++;
 				PlayerPrefs.SetInt("lockFrom",lockFrom);

@@ -12,7 +12,7 @@ public class WheelColliderSync : MonoBehaviour
 
 	public virtual void Start ( ) 
 	{
-		TyreWheelCollider = (WheelCollider)TyreWheelColliderGameObject.GetComponent(typeof(WheelCollider));
+		TyreWheelCollider = TyreWheelColliderGameObject.GetComponent<WheelCollider>();
 	}
 
 	public virtual void Update ( ) 

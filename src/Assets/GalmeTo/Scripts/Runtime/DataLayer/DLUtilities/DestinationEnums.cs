@@ -5,7 +5,7 @@ using UnityEngine.Scripting;
 using UnityEngine.UI;
 
 [Serializable]
-public enum DestinationPointType : int
+public enum DestinationPointType
 {
 	ObjectiveTypeDirtLoad = 0,
 	ObjectiveTypeDirtUnload = 1
